@@ -1,0 +1,2 @@
+namespace VELDEDEX.Android;
+public class Resource : _Microsoft.Android.Resource.Designer.ResourceConstant;
