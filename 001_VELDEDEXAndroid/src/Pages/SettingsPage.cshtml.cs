@@ -77,8 +77,8 @@ public sealed class SettingsPage : ContentPage
             await _settings.SetBaseUrlAsync(_baseUrl.Text ?? "https://api.erp-cloud.example");
             _api.SetBaseUrl(_baseUrl.Text ?? "https://api.erp-cloud.example");
             var result = await _api.TestConnectionAsync();
-            // Green only for Connected; every other status is shown in the danger colour.
-            _message.TextColor = result.Status == VELDEDEX.Shared.Common.ConnectionStatus.Connected ? Ui.Success : Ui.Danger;
+            // Green only for Online; every other status is shown in the danger colour.
+            _message.TextColor = result.Status == VELDEDEX.Shared.Common.ConnectionStatus.Online ? Ui.Success : Ui.Danger;
             _message.Text = $"{result.Status}: {result.Message}";
         }
         catch (Exception ex)

@@ -85,7 +85,7 @@ public sealed class SyncPage : ContentPage
             _status.TextColor = Ui.Muted;
             _status.Text = "جاري سحب التغييرات...";
             var id = await _device.GetDeviceIdAsync();
-            var result = await _api.PullChangesAsync(new PullChangesRequestDto(id));
+            var result = await _api.PullChangesAsync(new PullChangesRequestDto(id, null, Array.Empty<string>()));
             _status.TextColor = Ui.Success;
             // ServerTime is converted to the device's local zone with the short "g" pattern before
             // display.

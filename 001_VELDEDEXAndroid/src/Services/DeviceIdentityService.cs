@@ -35,8 +35,8 @@ public sealed class DeviceIdentityService
             OsVersion: DeviceInfo.Current.VersionString ?? "Unknown",
             Platform: DeviceInfo.Current.Platform.ToString(),
             AppVersion: AppInfo.Current.VersionString,
-            BuildNumber: AppInfo.Current.BuildString,
+            BuildVersion: AppInfo.Current.BuildString,
             DeviceType: DeviceInfo.Current.Idiom.ToString(),
-            ClientTimeUtc: DateTimeOffset.UtcNow);
+            Timestamp: DateTimeOffset.UtcNow);
     }
 }

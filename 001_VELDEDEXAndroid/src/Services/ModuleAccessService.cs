@@ -25,13 +25,13 @@ public sealed class ModuleAccessService
 {
     private static readonly IReadOnlyList<MobileModuleDefinition> AllModules =
     [
-        new("Dashboard", "لوحة التحكم", "مؤشرات مختصرة مناسبة للجوال.", "HomePage", PermissionCode.DashboardView),
-        new("Sales", "المبيعات", "العملاء والفواتير للقراءة والمتابعة.", "SalesPage", PermissionCode.SalesView),
-        new("Purchases", "المشتريات", "الموردون وفواتير الشراء غير المسددة.", "PurchasesPage", PermissionCode.PurchasingView),
-        new("Inventory", "المخزون", "الأصناف والكميات والتنبيهات.", "InventoryPage", PermissionCode.InventoryView),
-        new("Sync", "المزامنة", "فحص اتصال Android مع بيانات Windows عبر API.", "SyncPage", PermissionCode.DashboardView),
-        new("Reports", "التقارير", "تقارير مختصرة من API المركزي.", "ReportsPage", PermissionCode.ReportStockView),
-        new("SmartAssistant", "المساعد الذكي", "دردشة نصية تمر عبر API فقط.", "SmartAssistantPage", PermissionCode.AssistantView),
+        new("Dashboard", "لوحة التحكم", "مؤشرات مختصرة مناسبة للجوال.", "HomePage", PermissionCode.CanViewDashboard),
+        new("Sales", "المبيعات", "العملاء والفواتير للقراءة والمتابعة.", "SalesPage", PermissionCode.CanViewSales),
+        new("Purchases", "المشتريات", "الموردون وفواتير الشراء غير المسددة.", "PurchasesPage", PermissionCode.CanViewPurchases),
+        new("Inventory", "المخزون", "الأصناف والكميات والتنبيهات.", "InventoryPage", PermissionCode.CanViewInventory),
+        new("Sync", "المزامنة", "فحص اتصال Android مع بيانات Windows عبر API.", "SyncPage", PermissionCode.CanViewDashboard),
+        new("Reports", "التقارير", "تقارير مختصرة من API المركزي.", "ReportsPage", PermissionCode.CanViewReports),
+        new("SmartAssistant", "المساعد الذكي", "دردشة نصية تمر عبر API فقط.", "SmartAssistantPage", PermissionCode.CanUseSmartAssistant),
         new("Settings", "الإعدادات", "تفضيلات المستخدم وروابط الدعم.", "SettingsPage", null)
     ];
 

@@ -2,6 +2,22 @@ using VELDEDEX.Shared.Security;
 
 namespace VELDEDEX.Shared.Auth;
 
+public sealed record LoginRequestDto(
+    string Identifier,
+    string Password,
+    string DeviceId,
+    string Platform
+);
+
+public sealed record LoginResponseDto(
+    bool Succeeded,
+    string Message,
+    UserAccountStatus Status,
+    string AccessToken,
+    string RefreshToken,
+    AuthUserDto? User
+);
+
 public sealed record RefreshTokenRequestDto(
     string RefreshToken,
     string DeviceId,

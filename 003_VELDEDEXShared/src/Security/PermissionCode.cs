@@ -1,7 +1,7 @@
 namespace VELDEDEX.Shared.Security;
 
 /// <summary>
-/// Values are implicit, 0 to 14 in declaration order; add codes only at the end so stored numbers
+/// Values are implicit, 0 to 15 in declaration order; add codes only at the end so stored numbers
 /// keep their meaning.
 /// </summary>
 public enum PermissionCode
@@ -20,5 +20,6 @@ public enum PermissionCode
     CanManageUsers,
     CanManageRoles,
     CanViewAuditLog,
-    CanManageSettings
+    CanManageSettings,
+    CanViewReports
 }
