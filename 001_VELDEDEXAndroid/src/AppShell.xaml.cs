@@ -5,7 +5,7 @@ namespace VELDEDEX.Android;
 public partial class AppShell : Shell
 {
     /// <summary>
-    /// The login shell content is the only visual root; every other page is reached by pushing one
+    /// The splash shell content is the only visual root; every other page is reached by pushing one
     /// of these routes.
     /// </summary>
     public AppShell()

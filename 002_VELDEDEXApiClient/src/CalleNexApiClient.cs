@@ -13,7 +13,7 @@ namespace VELDEDEX.ApiClient;
 
 public sealed class CalleNexApiClient : ICalleNexApiClient, ICalleNexApiConnection
 {
-    private readonly HttpClient _httpClient;
+    private HttpClient _httpClient;
 
     public CalleNexApiClient(HttpClient httpClient)
     {
@@ -29,7 +29,8 @@ public sealed class CalleNexApiClient : ICalleNexApiClient, ICalleNexApiConnecti
             throw new ArgumentException("API Base URL must be a valid HTTP/HTTPS URL.", nameof(baseUrl));
         }
 
-        _httpClient.BaseAddress = uri;
+        // BaseAddress can't change once a request has been sent, so a new client takes the address.
+        _httpClient = new HttpClient { BaseAddress = uri, Timeout = _httpClient.Timeout };
     }
 
     /// <summary>
