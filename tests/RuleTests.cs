@@ -1,7 +1,9 @@
 using VELDEDEX.Android;
 using VELDEDEX.Android.Services;
+using VELDEDEX.ApiClient;
 using VELDEDEX.Shared.Auth;
 using VELDEDEX.Shared.Security;
+using VELDEDEX.Stubs.AndroidHost;
 
 namespace VELDEDEX.Tests;
 
@@ -29,5 +31,44 @@ public class RuleTests
         Assert.True(ApiConnectionSettings.IsAllowedUrl(ApiConnectionSettings.Normalize("https://erp.example/")));
         Assert.False(ApiConnectionSettings.IsAllowedUrl("http://erp.example"));
         Assert.False(ApiConnectionSettings.IsAllowedUrl("/api"));
+    }
+
+    [Fact]
+    public async Task SessionNeedsATokenAndAnActiveUserAndKeepsTokensOnBlankOnes()
+    {
+        DeviceStandIns.Install(Path.Combine(Path.GetTempPath(), "veldedex-tests", Guid.NewGuid().ToString("N") + ".json"), TextWriter.Null);
+        var session = new MobileSessionService();
+        Assert.False(await session.IsSignedInAsync());
+
+        await session.SaveLoginAsync(new LoginResponseDto(true, "", UserAccountStatus.Active, "access", "refresh", User(UserAccountStatus.Suspended, false)));
+        Assert.False(await session.IsSignedInAsync());
+
+        await session.SaveLoginAsync(new LoginResponseDto(true, "", UserAccountStatus.Active, " ", "", User(UserAccountStatus.Active, false)));
+        Assert.True(await session.IsSignedInAsync());
+        Assert.Equal("access", await session.GetAccessTokenAsync());
+        Assert.Equal("refresh", await session.GetRefreshTokenAsync());
+
+        session.Clear();
+        Assert.Null(await session.GetCurrentUserAsync());
+        Assert.False(await session.IsSignedInAsync());
+    }
+
+    [Fact]
+    public async Task DeviceIdIsKeptAndComesFromTheInstallationId()
+    {
+        DeviceStandIns.Install(Path.Combine(Path.GetTempPath(), "veldedex-tests", Guid.NewGuid().ToString("N") + ".json"), TextWriter.Null);
+        var device = new DeviceIdentityService();
+        var id = await device.GetDeviceIdAsync();
+        Assert.Equal(id, await device.GetDeviceIdAsync());
+        Assert.Equal("android-" + (await device.GetInstallationIdAsync())[..12], id);
+        Assert.Equal(id, (await device.GetSafeDeviceInfoAsync()).DeviceId);
+    }
+
+    [Fact]
+    public void ClientRefusesAddressesThatAreNotHttp()
+    {
+        var api = new CalleNexApiClient(new HttpClient());
+        Assert.Throws<ArgumentException>(() => api.SetBaseUrl("ftp://erp.example"));
+        Assert.Throws<ArgumentException>(() => api.SetBaseUrl("erp.example"));
     }
 }
