@@ -1,4 +1,3 @@
-using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Maui.Controls;
 using VELDEDEX.Android.Services;
@@ -26,7 +25,7 @@ public sealed class AppDriver
 
     public AppDriver(string? store = null)
     {
-        Store = store ?? Path.Combine(Path.GetTempPath(), "veldedex-tests", Guid.NewGuid().ToString("N") + ".json");
+        Store = store ?? NewStoreFile();
         Host = new DeviceHost(Store, Output);
         if (store is null) Host.SetApiAddress(ServerUrl);
         Host.Start();
@@ -54,17 +53,12 @@ public sealed class AppDriver
         Tap("تسجيل الدخول");
     }
 
-    public string? Stored(string key) => StoredValues().GetValueOrDefault(key);
+    public static string NewStoreFile() => Path.Combine(Path.GetTempPath(), "veldedex-tests", Guid.NewGuid().ToString("N") + ".json");
 
-    public void SetStored(string key, string value)
-    {
-        var values = StoredValues();
-        values[key] = value;
-        File.WriteAllText(Store, JsonSerializer.Serialize(values));
-    }
+    // The host's own secure storage completes at once, so its tasks are read without awaiting.
+    public string? Stored(string key) => new FileSecureStorage(Store).GetAsync(key).GetAwaiter().GetResult();
 
-    private Dictionary<string, string> StoredValues() =>
-        File.Exists(Store) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Store))! : [];
+    public void SetStored(string key, string value) => new FileSecureStorage(Store).SetAsync(key, value).GetAwaiter().GetResult();
 
     public void Tap(string text, int occurrence = 0) => Run("tap", c => c is Button b && b.Text == text, occurrence);
 

@@ -36,7 +36,7 @@ public class RuleTests
     [Fact]
     public async Task SessionNeedsATokenAndAnActiveUserAndKeepsTokensOnBlankOnes()
     {
-        DeviceStandIns.Install(Path.Combine(Path.GetTempPath(), "veldedex-tests", Guid.NewGuid().ToString("N") + ".json"), TextWriter.Null);
+        DeviceStandIns.Install(AppDriver.NewStoreFile(), TextWriter.Null);
         var session = new MobileSessionService();
         Assert.False(await session.IsSignedInAsync());
 
@@ -56,7 +56,7 @@ public class RuleTests
     [Fact]
     public async Task DeviceIdIsKeptAndComesFromTheInstallationId()
     {
-        DeviceStandIns.Install(Path.Combine(Path.GetTempPath(), "veldedex-tests", Guid.NewGuid().ToString("N") + ".json"), TextWriter.Null);
+        DeviceStandIns.Install(AppDriver.NewStoreFile(), TextWriter.Null);
         var device = new DeviceIdentityService();
         var id = await device.GetDeviceIdAsync();
         Assert.Equal(id, await device.GetDeviceIdAsync());

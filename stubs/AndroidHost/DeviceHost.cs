@@ -99,8 +99,9 @@ public sealed class DeviceHost
                 break;
             case "type" when parts.Length >= 2:
                 var text = parts.Length == 3 ? parts[2] : string.Empty;
-                if (Control(parts[1]) is Entry entry) entry.Text = text;
-                else ((Editor)Control(parts[1])).Text = text;
+                var field = Control(parts[1]);
+                if (field is Entry entry) entry.Text = text;
+                else ((Editor)field).Text = text;
                 break;
             case "pick" when parts.Length == 3:
                 ((Picker)Control(parts[1])).SelectedIndex = int.Parse(parts[2]);
