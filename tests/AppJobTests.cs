@@ -173,6 +173,11 @@ public class AppJobTests
         app.Tap("التالي");
         app.Tap("متابعة وإرسال رمز التحقق");
         Assert.True(AppDriver.IsOk(app.Label("Activation request ")));
+
+        app.Tap("رجوع");
+        app.Tap("رجوع إلى البداية");
+        app.SignIn("ahmad@alnoor.example", "Secret@123");
+        Assert.True(AppDriver.IsError(app.Label("The account is PendingActivation.")));
     }
 
     [Fact]

@@ -19,7 +19,7 @@ public class RuleTests
 
         Assert.Empty(service.GetAllowedModules(null));
         Assert.Empty(service.GetAllowedModules(User(UserAccountStatus.Suspended, true)));
-        Assert.Equal(8, service.GetAllowedModules(User(UserAccountStatus.Active, false)).Count);
+        Assert.Equal(["Settings"], service.GetAllowedModules(User(UserAccountStatus.Active, false)).Select(m => m.Key));
         Assert.Equal(8, service.GetAllowedModules(User(UserAccountStatus.Active, true, PermissionCode.CanViewSales)).Count);
         Assert.Equal(["Sales", "Settings"], service.GetAllowedModules(User(UserAccountStatus.Active, false, PermissionCode.CanViewSales)).Select(m => m.Key));
     }

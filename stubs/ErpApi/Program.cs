@@ -60,6 +60,9 @@ public static class ErpApiServer
         {
             var identifier = request.Identifier.Trim();
             var user = data.Users.FirstOrDefault(u => string.Equals(u.Email, identifier, StringComparison.OrdinalIgnoreCase) || u.Phone == identifier);
+            // An account asked for through an activation request waits for activation.
+            if (user is null && activationRequests.Values.Any(r => string.Equals(r.Email, identifier, StringComparison.OrdinalIgnoreCase) && r.Password == request.Password))
+                return new LoginResponseDto(false, $"The account is {UserAccountStatus.PendingActivation}.", UserAccountStatus.PendingActivation, "", "", null);
             if (user is null || user.Password != request.Password)
                 return new LoginResponseDto(false, "Unknown user or wrong password.", default, "", "", null);
             if (user.Status != UserAccountStatus.Active)

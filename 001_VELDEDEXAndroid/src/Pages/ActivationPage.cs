@@ -576,8 +576,8 @@ public sealed class ActivationPage : ContentPage
 
     /// <summary>
     /// This is async void because it is started from a click handler. Exceptions from the device
-    /// lookup or the API call must be caught here, since nothing awaits this method. The buttons
-    /// stay enabled while it runs, so repeated taps can send duplicate requests.
+    /// lookup or the API call must be caught here, since nothing awaits this method. The send button
+    /// is disabled while it runs, so repeated taps do not send duplicate requests.
     /// </summary>
     private async void SendActivationRequest()
     {
@@ -587,8 +587,8 @@ public sealed class ActivationPage : ContentPage
         _message.Text = "جاري إرسال الطلب...";
 
         // The match check runs only when at least one password box has content, and the comparison
-        // is ordinal and case-sensitive. When both are blank the request goes ahead. The passwords
-        // are not part of the DTO built below, so this check is the only place they are used.
+        // is ordinal and case-sensitive. When both are blank the request goes ahead with an empty
+        // password.
         if (!string.IsNullOrWhiteSpace(_password.Text) || !string.IsNullOrWhiteSpace(_confirmPassword.Text))
         {
             if (!string.Equals(_password.Text, _confirmPassword.Text, StringComparison.Ordinal))
@@ -599,6 +599,7 @@ public sealed class ActivationPage : ContentPage
             }
         }
 
+        _primaryAction.IsEnabled = false;
         try
         {
             // Device details are fetched on each send, not cached. A failure here is reported
@@ -617,7 +618,8 @@ public sealed class ActivationPage : ContentPage
                 _business.Text ?? string.Empty,
                 BuildNotes(),
                 safeDevice,
-                "Android");
+                "Android",
+                _password.Text ?? string.Empty);
 
             var response = await _api.SubmitActivationRequestAsync(dto);
             // The server's message is shown as returned. Only Succeeded decides whether it is
@@ -631,6 +633,10 @@ public sealed class ActivationPage : ContentPage
             // The raw exception message is appended to the Arabic prefix, so its wording depends
             // on whatever threw.
             _message.Text = "تعذر إرسال طلب التفعيل: " + ex.Message;
+        }
+        finally
+        {
+            _primaryAction.IsEnabled = true;
         }
     }
 

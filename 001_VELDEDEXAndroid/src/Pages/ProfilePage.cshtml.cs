@@ -46,7 +46,7 @@ public sealed class ProfilePage : ContentPage
 
     /// <summary>
     /// Content is cleared before the awaits, so stale rows are not shown while the user and device
-    /// info load.
+    /// info load, and again after them, so a visit that overlaps this one does not add its rows too.
     /// </summary>
     protected override async void OnAppearing()
     {
@@ -55,6 +55,7 @@ public sealed class ProfilePage : ContentPage
 
         var user = await _session.GetCurrentUserAsync();
         var info = await _device.GetSafeDeviceInfoAsync();
+        _content.Children.Clear();
 
         // Without a session only a notice is shown; device info is fetched but not displayed.
         if (user is null)

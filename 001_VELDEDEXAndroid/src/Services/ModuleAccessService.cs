@@ -44,8 +44,8 @@ public sealed class ModuleAccessService
         if (user is null || user.Status != UserAccountStatus.Active)
             return [];
 
-        // System owners, and users whose permission list is empty, get every module.
-        if (user.IsSystemOwner || user.Permissions.Count == 0)
+        // System owners get every module.
+        if (user.IsSystemOwner)
             return AllModules;
 
         // Order follows AllModules, so the menu order is fixed by that list.

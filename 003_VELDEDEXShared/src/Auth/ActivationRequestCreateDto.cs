@@ -13,4 +13,5 @@ public sealed record ActivationRequestCreateDto(
     string? BusinessType,
     string? Notes,
     SafeDeviceInfoDto Device,
-    string Platform);
+    string Platform,
+    string Password);
