@@ -70,7 +70,7 @@ public sealed class ActivationPage : ContentPage
             Title = "الدولة",
             BackgroundColor = Colors.Transparent,
             TextColor = Color.FromArgb("#101828"),
-            TitleColor = Color.FromArgb("#667085")
+            TitleColor = Ui.Muted
         };
         _phone = CreateInput("7XXXXXXXX", Keyboard.Telephone);
 
@@ -79,7 +79,7 @@ public sealed class ActivationPage : ContentPage
             Title = "اختر طريقة استلام رمز التحقق",
             BackgroundColor = Colors.Transparent,
             TextColor = Color.FromArgb("#101828"),
-            TitleColor = Color.FromArgb("#667085")
+            TitleColor = Ui.Muted
         };
 
         _message = Ui.MutedLabel(string.Empty, 13);
@@ -351,7 +351,7 @@ public sealed class ActivationPage : ContentPage
 
     private View BuildPublicLinks()
     {
-        var layout = new HorizontalStackLayout
+        return new HorizontalStackLayout
         {
             Spacing = 14,
             HorizontalOptions = LayoutOptions.Center,
@@ -363,8 +363,6 @@ public sealed class ActivationPage : ContentPage
                 LinkButton("الدعم الفني", _links.SupportUrl)
             }
         };
-
-        return layout;
     }
 
     private static Label BuildCopyright()
