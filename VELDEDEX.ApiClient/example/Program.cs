@@ -1,5 +1,5 @@
 // Example of a caller of the ApiClient library:
-// dotnet run --project 002_VELDEDEXApiClient/example -- BASE_URL IDENTIFIER PASSWORD
+// dotnet run --project VELDEDEX.ApiClient/example -- BASE_URL IDENTIFIER PASSWORD
 using VELDEDEX.ApiClient;
 using VELDEDEX.Shared.Auth;
 
